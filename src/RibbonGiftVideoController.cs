@@ -1,0 +1,18 @@
+using UnityEngine.UI;
+using UnityEngine;
+
+public class RibbonGiftVideoController : MonoBehaviour {
+    public int Id;
+    public Button Gift;
+
+    /// <summary>
+    /// Throws if no object named "_ResultScreenController" exists in the scene.
+    /// </summary>
+    public void ActivateGift() {
+        GameObject OBJ = GameObject.Find("_ResultScreenController");
+        ResultScreenController RSC = OBJ.GetComponent<ResultScreenController>();
+
+        // Always passes 2, which is the integer value of ResultScreenRibbon.TYPE.CHARACTER.
+        RSC.BtnYellowColor(Id, 2);
+    }
+}
