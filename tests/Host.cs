@@ -1,0 +1,31 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one global world.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// Starts the game as the example does, on fresh PlayerPrefs ("KEY=value ..."), screen and device language.
+static class Host {
+    public static void Start(string prefs = "", int width = 1080, int height = 1920, SystemLanguage language = SystemLanguage.English) {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        foreach (string pref in prefs.Split(' ', StringSplitOptions.RemoveEmptyEntries)) {
+            PlayerPrefs.SetInt(pref.Split('=')[0], int.Parse(pref.Split('=')[1]));
+        }
+        Screen.width = width;
+        Screen.height = height;
+        Application.systemLanguage = language;
+        Program.Start();
+    }
+
+    public static string Do(string command) { return Program.Command(command); }
+
+    /// Runs frames until the condition holds, failing after the given seconds.
+    public static void Until(Func<bool> condition, float seconds = 10) {
+        for (float t = 0; !condition(); t += Time.deltaTime) {
+            Assert.True(t < seconds, "condition not met in time");
+            Engine.Frame();
+        }
+    }
+}
