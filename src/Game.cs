@@ -155,6 +155,8 @@ public class Game : MonoBehaviour
             // generated, and the hero speeds up while tile destruction time shrinks, so difficulty
             // rises with every step.
             lookingID++;
+            if (isGameStarted)
+                score++;
             Scenario.obj.removeTilesByLineID(_stepID - 2);
             Scenario.obj.generateScenario();
             Hero.obj.increaseSpeed();

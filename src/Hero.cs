@@ -205,6 +205,7 @@ public class Hero : MonoBehaviour{
             isGrounded = true;
             airTime = 0;
             stepTile = hitF.collider.GetComponent<Tile>().number;
+            Game.obj.checkIds(stepTile);
             return;
         }
 

@@ -12,7 +12,7 @@ public class StartTests {
         Assert.Contains("state=idle", status);
         Assert.Contains("coins=120", status);
         Assert.True(Hero.obj.isGrounded);
-        Assert.Equal(Scenario.obj.firstLines, Object.FindObjectsOfType<Tile>().Length);
+        Assert.Contains(Object.FindObjectsOfType<Tile>(), t => t.number == Scenario.obj.firstSegmentLength);
         Assert.NotNull(GameObject.Find("TitleCanvas"));
         Assert.NotNull(GameObject.Find("Coins"));
     }
