@@ -102,8 +102,19 @@ public static class Program {
             + $"corner={Scenario.obj.isCorner.ToString().ToLower()} enemy={hero.enemyAhead.ToString().ToLower()}";
     }
 
+    /// The object named by a path of names, "Ribbon0/Gift", active or not.
+    public static GameObject Find(string path) {
+        string[] names = path.Split('/');
+        GameObject go = Engine.Objects.FirstOrDefault(o => o.name == names[0]);
+        foreach (string name in names.Skip(1)) {
+            if (go == null) break;
+            go = Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).gameObject).FirstOrDefault(c => c.name == name);
+        }
+        return go;
+    }
+
     public static string Show(string name) {
-        GameObject go = Engine.Objects.FirstOrDefault(o => o.name == name);
+        GameObject go = Find(name);
         if (go == null) return name + ": no such object";
         Vector3 p = go.transform.position;
         string children = string.Join(",", Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).gameObject.name));

@@ -161,7 +161,7 @@ public static class Scenes {
         ResultScreenController results = Make("_ResultScreenController").AddComponent<ResultScreenController>();
         results.Panel = Make("ResultsPanel", null, false);
         results.Total = MakeText("Total", results.Panel);
-        results.Ribbons = Make("Ribbons", results.Panel).transform;
+        results.Ribbons = results.Panel.transform;
         results.RibbonPrefab = Ribbon<RibbonGiftController>();
         results.RibbonVideoPrefab = Ribbon<RibbonGiftVideoController>();
         results.RibbonCharPrefab = Ribbon<RibbonGiftCharController>();

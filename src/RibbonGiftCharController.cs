@@ -12,7 +12,7 @@ public class RibbonGiftCharController : MonoBehaviour {
         GameObject OBJ = GameObject.Find("_ResultScreenController");
         ResultScreenController RSC = OBJ.GetComponent<ResultScreenController>();
 
-        // Always passes 1, which is the integer value of ResultScreenRibbon.TYPE.TIMED.
-        RSC.BtnYellowColor(Id, 1);
+        // Always passes 2, which is the integer value of ResultScreenRibbon.TYPE.CHARACTER.
+        RSC.BtnYellowColor(Id, 2);
     }
 }

@@ -12,7 +12,7 @@ public class RibbonGiftVideoController : MonoBehaviour {
         GameObject OBJ = GameObject.Find("_ResultScreenController");
         ResultScreenController RSC = OBJ.GetComponent<ResultScreenController>();
 
-        // Always passes 2, which is the integer value of ResultScreenRibbon.TYPE.CHARACTER.
-        RSC.BtnYellowColor(Id, 2);
+        // Always passes 3, which is the integer value of ResultScreenRibbon.TYPE.VIDEO.
+        RSC.BtnYellowColor(Id, 3);
     }
 }

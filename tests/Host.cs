@@ -16,10 +16,20 @@ static class Host {
         Screen.width = width;
         Screen.height = height;
         Application.systemLanguage = language;
+        NPBinding.GameServices = new VoxelBusters.NativePlugins.GameServices();
         Program.Start();
     }
 
     public static string Do(string command) { return Program.Command(command); }
+
+    public static string Text(string path) { return Program.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+
+    /// Plays, runs off the first corner and waits for the result screen.
+    public static void EndRun() {
+        Do("play");
+        Until(() => Game.obj.isGameEnded);
+        Do("wait 0.5");
+    }
 
     /// Runs frames until the condition holds, failing after the given seconds.
     public static void Until(Func<bool> condition, float seconds = 10) {
