@@ -81,12 +81,12 @@ public static class Scenes {
         Make("Camera").AddComponent<CameraBhvr>().transform.localPosition = new Vector3(0, 0, -10);
 
         SoundsManager sounds = Make("SoundsManager").AddComponent<SoundsManager>();
-        sounds.Jump = sounds.gameObject.AddComponent<AudioSource>();
-        sounds.GetHit = sounds.gameObject.AddComponent<AudioSource>();
-        sounds.HitEnemy = sounds.gameObject.AddComponent<AudioSource>();
-        sounds.CornerChange = sounds.gameObject.AddComponent<AudioSource>();
-        sounds.Click = sounds.gameObject.AddComponent<AudioSource>();
-        sounds.Steps = sounds.gameObject.AddComponent<AudioSource>();
+        sounds.Jump = Make("Jump", sounds.gameObject).AddComponent<AudioSource>();
+        sounds.GetHit = Make("GetHit", sounds.gameObject).AddComponent<AudioSource>();
+        sounds.HitEnemy = Make("HitEnemy", sounds.gameObject).AddComponent<AudioSource>();
+        sounds.CornerChange = Make("CornerChange", sounds.gameObject).AddComponent<AudioSource>();
+        sounds.Click = Make("Click", sounds.gameObject).AddComponent<AudioSource>();
+        sounds.Steps = Make("Steps", sounds.gameObject).AddComponent<AudioSource>();
 
         FontManager fonts = Make("_FontManager").AddComponent<FontManager>();
         fonts.DefaultFont = new Font { name = "DefaultFont" };

@@ -387,6 +387,7 @@ public class Game : MonoBehaviour
         btn_Pause.SetActive(true);
         pnl_Score.SetActive(true);
         btn_PauseAnim = btn_Pause.GetComponent<Animator>();
+        PlayerPrefs.SetInt("FIRST_INSTALL", 0);
     }
     #endregion
     #region PreAR

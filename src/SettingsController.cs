@@ -176,6 +176,8 @@ public class SettingsController : MonoBehaviour {
             LanguageObject LanguageObj = Flags[_idiomPress].GetComponent<LanguageObject>();
             LanguageGO.GetComponent<Image>().sprite = LanguageObj.Flag;
 
+            EpicTranslator.SetTargetLanguage((SystemLanguage)LanguageObj.SystemLanguageInt);
+
             fontManager.CheckFont();
         }
     }

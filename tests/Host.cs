@@ -16,7 +16,9 @@ static class Host {
         Screen.width = width;
         Screen.height = height;
         Application.systemLanguage = language;
+        // What a new process starts with.
         NPBinding.GameServices = new VoxelBusters.NativePlugins.GameServices();
+        EpicTranslator.SetTargetLanguage(SystemLanguage.English);
         Program.Start();
     }
 
