@@ -55,7 +55,6 @@ public class GameObject : Object {
         if (Engine.building != null) Engine.building.Add(this);
     }
 
-    public bool activeSelf { get { return active; } }
     public bool activeInHierarchy {
         get { return !destroyed && active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); }
     }
@@ -112,7 +111,7 @@ public class Transform : Component {
     internal Transform parentTransform;
     internal List<Transform> children = new List<Transform>();
 
-    public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+    public Transform parent { get { return parentTransform; } }
     public int childCount { get { return children.Count; } }
     public Transform GetChild(int index) { return children[index]; }
 
