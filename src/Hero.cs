@@ -71,7 +71,7 @@ public class Hero : MonoBehaviour{
         if (Game.obj.isGamePaused)
             return;
 
-        actionKey = Input.GetKeyDown(KeyCode.LeftControl);
+        actionKey |= Input.GetKeyDown(KeyCode.LeftControl);
         actionKey |= Input.GetKeyDown(KeyCode.RightControl);
 
         // Staying airborne for maxAirTime seconds ends the game, and landing resets the timer in

@@ -96,7 +96,7 @@ public static class Physics2D {
     /// Moves dynamic bodies; a solid one lands on the top of a solid collider of a body that is not
     /// dynamic, on another layer. Then sends trigger enter and exit to both objects.
     internal static void Step() {
-        float dt = Time.deltaTime;
+        float dt = Time.fixedDeltaTime;
         List<Collider2D> colliders = Colliders();
         foreach (Rigidbody2D rb in Object.FindObjectsOfType<Rigidbody2D>()) {
             if (rb.bodyType != RigidbodyType2D.Dynamic) continue;

@@ -143,8 +143,9 @@ public class Transform : Component {
     }
 }
 
-/// The stand-in's own loop (not a Unity API): the host runs one fixed 0.02 s frame per call.
+/// The stand-in's own loop (not a Unity API): the host runs one frame of Time.deltaTime per call.
 public static class Engine {
+    static float fixedTime;
     internal static List<GameObject> objects = new List<GameObject>();
     internal static List<GameObject> building;
     internal static List<GameObject> doomed = new List<GameObject>();
@@ -161,8 +162,11 @@ public static class Engine {
         foreach (MonoBehaviour b in Behaviours()) {
             if (b.live && !b.started) { b.started = true; Send(b, "Start"); }
         }
-        Each("FixedUpdate");
-        Physics2D.Step();
+        // As in Unity, physics steps keep to Time.fixedDeltaTime: a shorter frame may run none.
+        for (; fixedTime + Time.fixedDeltaTime <= Time.time + 0.0001f; fixedTime += Time.fixedDeltaTime) {
+            Each("FixedUpdate");
+            Physics2D.Step();
+        }
         Each("Update");
         foreach (var r in routines.ToList()) {
             if (r.at > Time.time) continue;
@@ -181,7 +185,8 @@ public static class Engine {
         routines.Clear();
         doomed.Clear();
         Physics2D.pairs.Clear();
-        Time.time = 0;
+        Time.time = fixedTime = 0;
+        Time.deltaTime = 0.02f;
     }
 
     static List<MonoBehaviour> Behaviours() {
@@ -289,6 +294,7 @@ public class WaitForSeconds {
 public static class Time {
     public static float time;
     public static float deltaTime = 0.02f;
+    public static float fixedDeltaTime = 0.02f;
     public static float smoothDeltaTime = 0.02f;
 }
 

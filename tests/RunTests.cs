@@ -33,7 +33,12 @@ public class RunTests {
         Host.Do("play");
         Host.Until(() => Scenario.obj.isCorner);
         int corner = hero.stepTile;
+        // At two frames a physics step, the tap's frame runs one and the next runs none: the press waits for the third.
+        Time.deltaTime = 0.01f;
+        Host.Do("wait 0.01");
         Host.Do("tap");
+        Host.Do("wait 0.01");
+        Time.deltaTime = 0.02f;
         Assert.True(hero.runningInverse);
         Assert.True(sounds.CornerChange.isPlaying);
         Host.Until(() => hero.isGrounded && hero.stepTile > corner);
