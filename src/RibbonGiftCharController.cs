@@ -12,7 +12,6 @@ public class RibbonGiftCharController : MonoBehaviour {
         GameObject OBJ = GameObject.Find("_ResultScreenController");
         ResultScreenController RSC = OBJ.GetComponent<ResultScreenController>();
 
-        // Always passes 2, which is the integer value of ResultScreenRibbon.TYPE.CHARACTER.
-        RSC.BtnYellowColor(Id, 2);
+        RSC.BtnYellowColor(Id, (int)ResultScreenRibbon.TYPE.CHARACTER);
     }
 }

@@ -12,7 +12,6 @@ public class RibbonGiftVideoController : MonoBehaviour {
         GameObject OBJ = GameObject.Find("_ResultScreenController");
         ResultScreenController RSC = OBJ.GetComponent<ResultScreenController>();
 
-        // Always passes 3, which is the integer value of ResultScreenRibbon.TYPE.VIDEO.
-        RSC.BtnYellowColor(Id, 3);
+        RSC.BtnYellowColor(Id, (int)ResultScreenRibbon.TYPE.VIDEO);
     }
 }
