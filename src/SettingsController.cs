@@ -136,9 +136,9 @@ public class SettingsController : MonoBehaviour {
                 // Add throws on a duplicate key, so two flags must never share a NameLanguage.
                 DictLanguages.Add(language.NameLanguage, language);
 
-                // The flag with language value 40 is also registered under the generic Chinese
-                // name, so a device reporting plain Chinese still finds a flag.
-                if (language.SystemLanguageInt == 40) {
+                // The simplified Chinese flag is also registered under the generic Chinese name, so
+                // a device reporting plain Chinese still finds a flag.
+                if (language.SystemLanguageInt == (int)SystemLanguage.ChineseSimplified) {
                     DictLanguages.Add(SystemLanguage.Chinese.ToString(), language);
                 }
             }
@@ -183,10 +183,11 @@ public class SettingsController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Values 40 and 41 both store 1 under CHINISE_LANGUAJE, and every other value stores 0.
+    /// Simplified and traditional Chinese both store 1 under CHINISE_LANGUAJE, and every other
+    /// language stores 0.
     /// </summary>
     private void CheckChinise(int SystemLanguageInt) {
-        if (SystemLanguageInt == 40 || SystemLanguageInt == 41) {
+        if (SystemLanguageInt == (int)SystemLanguage.ChineseSimplified || SystemLanguageInt == (int)SystemLanguage.ChineseTraditional) {
             PlayerPrefs.SetInt("CHINISE_LANGUAJE", 1);
         }
         else {
