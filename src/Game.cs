@@ -249,9 +249,7 @@ public class Game : MonoBehaviour
     {
         Debug.Log("Catch Best-5");
 
-        // The leaderboard API takes a long; the int score widens without loss.
-        long _score = score;
-        NPBinding.GameServices.ReportScoreWithGlobalID(BestScores, _score, (bool _success, string _error) =>
+        NPBinding.GameServices.ReportScoreWithGlobalID(BestScores, score, (bool _success, string _error) =>
         {
             if (_success)
             {
