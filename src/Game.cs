@@ -56,7 +56,7 @@ public class Game : MonoBehaviour
     #region PreAR
 
     private const string BestScores = "Best Score 2";
-    private int signInPrefabs;
+    private int signInPrefs;
     #endregion
 
     /******************************/
@@ -206,8 +206,8 @@ public class Game : MonoBehaviour
     private void SignIn()
     {
         // A stored "GooglePlay" value other than 0 skips sign-in and score reporting entirely.
-        signInPrefabs = PlayerPrefs.GetInt("GooglePlay", 0);
-        if (signInPrefabs == 0)
+        signInPrefs = PlayerPrefs.GetInt("GooglePlay", 0);
+        if (signInPrefs == 0)
         {
             bool _isAvailable = NPBinding.GameServices.IsAvailable();
             Debug.LogWarning("Best-IsAvailable: " + _isAvailable);
